@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using static System.Console;
 
 public static class start
 {
@@ -14,7 +15,7 @@ public static class start
     {
         begin();
         show();
-        for (string line; (line = System.Console.ReadLine()) != null;)
+        for (string line; (line = ReadLine()) != null;)
         {
             if (command(line))
             {
@@ -22,7 +23,7 @@ public static class start
             }
             else
             {
-                System.Console.WriteLine(usage);
+                WriteLine(usage);
             }
         }
     }
@@ -40,69 +41,57 @@ public static class start
     public static bool command(string line)
     {
         var words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-        var numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out var n) ? n : float.NaN).ToList();
-        bool points(int count) => numbers.Count == count * 2 && !numbers.Any(float.IsNaN);
+        var numbers = words.Skip(1).Select(w => float.TryParse(w, CultureInfo.InvariantCulture, out var n) ? n : float.NaN).ToList();
         Vector3 point(int index) => new Vector3(numbers[index * 2], numbers[index * 2 + 1]);
-
-        if (words.Length == 0)
+        System.Action input = (words.FirstOrDefault(), numbers.Count, numbers.Any(float.IsNaN)) switch
         {
-            Host.frame();
-        }
-        else if (words[0] == "space" && words.Length == 1)
-        {
-            Host.frame(() => Host.press(KeyCode.Space));
-        }
-        else if (words[0] == "click" && points(1))
-        {
-            Host.frame(() => Host.mouse(point(0), point(0)));
-        }
-        else if (words[0] == "drag" && points(2))
-        {
-            Host.frame(() => Host.mouse(point(0), point(1)));
-        }
-        else if (words[0] == "cross" && words.Length > 1)
-        {
+            (null, _, _) => () => { },
+            ("space", 0, _) => () => Host.press(KeyCode.Space),
+            ("click", 2, false) => () => Host.mouse(point(0), point(0)),
+            ("drag", 4, false) => () => Host.mouse(point(0), point(1)),
             // the scene's UI button, pressed with the name
-            Host.frame(() => Object.FindFirstObjectByType<sceneCross>()?.cross(string.Join(" ", words.Skip(1))));
-        }
-        else
+            ("cross", > 0, _) => () => Object.FindFirstObjectByType<sceneCross>()?.cross(string.Join(" ", words.Skip(1))),
+            _ => null,
+        };
+        if (input != null)
         {
-            return false;
+            Host.frame(input);
         }
-        return true;
+        return input != null;
     }
 
     // the scene, its HUD texts, the grid top row first (O a cell whose sprite is hidden, F a flower,
     // H a person), where each flower's line points, people off the grid, and what the frame told
     static void show()
     {
-        var flowers = Object.FindObjectsByType<flower>(FindObjectsSortMode.None);
-        var people = Object.FindObjectsByType<hooman>(FindObjectsSortMode.None);
-        var sprites = Object.FindObjectsByType<SpriteRenderer>(FindObjectsSortMode.None);
-        var spots = from y in new[] { 6, 4, 2, 0 } from x in new[] { 0, 2, 4, 6 } select new Vector3(x, y);
-        bool on(Component c, Vector3 spot) => Vector2.Distance(c.transform.position, spot) < 0.01f;
-        char mark(Vector3 spot) => flowers.Any(f => on(f, spot)) ? 'F' : people.Any(p => on(p, spot)) ? 'H' : sprites.Any(s => on(s, spot)) ? '.' : 'O';
+        var flowers = find<flower>();
+        var people = find<hooman>();
+        var cells = find<gridCell>();
+        bool on(Component c, Component cell) => Vector2.Distance(c.transform.position, cell.transform.position) < 0.01f;
+        char mark(gridCell cell) => flowers.Any(f => on(f, cell)) ? 'F' : people.Any(p => on(p, cell)) ? 'H' : cell.spriteRenderer.gameObject.activeSelf ? '.' : 'O';
 
-        System.Console.WriteLine("scene " + Host.sceneName);
-        foreach (var text in Object.FindObjectsByType<TextMeshProUGUI>(FindObjectsSortMode.None))
+        WriteLine("scene " + Host.sceneName);
+        foreach (var text in find<TextMeshProUGUI>())
         {
-            System.Console.WriteLine(text.gameObject.name + " " + text.text);
+            WriteLine(text.gameObject.name + " " + text.text);
         }
-        if (sprites.Length > 0)
+        foreach (var row in cells.GroupBy(c => c.transform.position.y).OrderByDescending(row => row.Key))
         {
-            spots.Chunk(4).ToList().ForEach(row => System.Console.WriteLine(string.Join(" ", row.Select(mark))));
+            WriteLine(string.Join(" ", row.OrderBy(c => c.transform.position.x).Select(mark)));
         }
         foreach (var f in flowers)
         {
-            System.Console.WriteLine("flower at " + at(f.transform.position) + ", line to " + at(f.render.positions[1]));
+            WriteLine("flower at " + at(f.transform.position) + ", line to " + at(f.render.positions[1]));
         }
-        foreach (var person in people.Where(p => !spots.Any(spot => on(p, spot))))
+        foreach (var person in people.Where(p => !cells.Any(cell => on(p, cell))))
         {
-            System.Console.WriteLine("person at " + at(person.transform.position));
+            WriteLine("person at " + at(person.transform.position));
         }
-        Host.told.ForEach(System.Console.WriteLine);
-        System.Console.WriteLine();
+        Host.told.ForEach(WriteLine);
+        WriteLine();
     }
+
+    static T[] find<T>() where T : Object => Object.FindObjectsByType<T>(FindObjectsSortMode.None);
 
     static string at(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
 
@@ -115,10 +104,7 @@ public static class start
         {
             for (int y = 0; y <= 6; y += 2)
             {
-                var cell = make("cell", x, y).AddComponent<gridCell>();
-                var sprite = make("sprite", 0, 0);
-                sprite.transform.parent = cell.transform;
-                cell.spriteRenderer = sprite.AddComponent<SpriteRenderer>();
+                make("cell", x, y).AddComponent<gridCell>().spriteRenderer = make("sprite", x, y).AddComponent<SpriteRenderer>();
             }
         }
         var manager = make("game manager", 0, 0).AddComponent<gameManager>();

@@ -31,11 +31,12 @@ public class gridCell : MonoBehaviour
 
     private void Update()
     {
-        // The hole hides its sprite; the cell object itself stays active.
+        // The hole hides its sprite and every other cell shows it; the cell object itself stays active.
         if (IamHole == true)
         {
             spriteRenderer.gameObject.SetActive(false);
         }
+        else { spriteRenderer.gameObject.SetActive(true); }
     }
 
 

@@ -1,0 +1,25 @@
+// Stand-in for Unity's scene manager, which can't be had here; the host loads what it is asked for.
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        // a scene that is not in the build is refused and the running one stays; else the host
+        // loads it at the start of the next frame
+        public static void LoadScene(string sceneName)
+        {
+            if (!Host.build.ContainsKey(sceneName))
+            {
+                Host.told.Add("scene manager refused '" + sceneName + "': it is not in the build");
+                return;
+            }
+            Host.told.Add("scene manager loads '" + sceneName + "'");
+            Host.next = sceneName;
+        }
+    }
+}
+
+namespace UnityEngine.Windows
+{
+    // gridCell.cs names this namespace and uses none of it; a namespace is only seen with a type in it
+    public static class Placeholder { }
+}
