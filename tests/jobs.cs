@@ -20,12 +20,13 @@ public class jobs
     // one flower left, on the cell at (x, y), and the hole moved to (holeX, holeY)
     static flower arrange(float x, float y, float holeX, float holeY)
     {
-        manager.allGridInScene.ForEach(c => (c.IamHole, c.IamFlowered) = (c == cellAt(holeX, holeY), c == cellAt(x, y)));
+        var (holeCell, flowerCell) = (cellAt(holeX, holeY), cellAt(x, y));
+        manager.allGridInScene.ForEach(c => (c.IamHole, c.IamFlowered) = (c == holeCell, c == flowerCell));
         manager.allFlowers.Skip(1).ToList().ForEach(f => Object.Destroy(f.gameObject));
         manager.allFlowers.RemoveRange(1, manager.allFlowers.Count - 1);
         var only = manager.allFlowers[0];
         only.transform.position = at(x, y);
-        only.closest = cellAt(x, y);
+        only.closest = flowerCell;
         return only;
     }
 
