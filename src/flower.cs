@@ -97,8 +97,12 @@ public class flower : MonoBehaviour
 
     public void move()
     {
-        // Frees the current cell first so the flower can step away from it.
+        // Frees the current cell first so the flower can step away from it; closest may point at the
+        // aimed cell, so the current cell is found again.
+        Start();
+        gridCell current = closest;
         closest.IamFlowered = false;
+        closest.estimateDistance = 8; // an old estimate must not keep the flower on its cell
         updateHoomans();    // recalculates the tile to which the flower is going
         if (!closest.IamFlowered)
         {
@@ -107,6 +111,12 @@ public class flower : MonoBehaviour
             // A high estimate keeps this cell from winning the next search while occupied.
             closest.estimateDistance = 8; // sets the estimatied distance to it's own
             closest.IamFlowered = true;   // sets that the flower is in the tile
+        }
+        else
+        {
+            // blocked: the flower keeps its cell
+            closest = current;
+            current.IamFlowered = true;
         }
     }
 
@@ -122,6 +132,8 @@ public class flower : MonoBehaviour
             // cell.
             if (transform.position == chasing.transform.position)
             {
+                // the eaten person's cell is free again
+                chasing.tileImPlacedOn.human = false;
                 Destroy(chasing.gameObject);
                 minch.Play();
             }

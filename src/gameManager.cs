@@ -33,8 +33,9 @@ public class gameManager : MonoBehaviour
     {   
         foreach (var item in allGridInScene)
         {
-            // Every hole within 2 units swaps, costs a move and moves all flowers once.
-            if (Vector2.Distance(cell.transform.position,item.transform.position)<=2 && item.IamHole)
+            // Every hole within 2 units, other than the clicked cell, swaps, costs a move and moves all
+            // flowers once.
+            if (Vector2.Distance(cell.transform.position,item.transform.position)<=2 && item.IamHole && item != cell)
             {
                 // swaps objects positions
                 Vector2 temp = cell.transform.position;
@@ -57,6 +58,8 @@ public class gameManager : MonoBehaviour
         foreach (var item in allGridInScene)
         {
             item.IamHole = false;
+            // no flower is left from the last level
+            item.IamFlowered = false;
             if (allGridInScene.IndexOf(item) == holeIndex)
             {
                 item.IamHole = true;

@@ -65,9 +65,8 @@ public class jobs
         place(2, 0);
         play("click 2 0");
         play("click 2 2");
-        Assert.Equal((3, at(0, 0)), (manager.MovesLeft, hole.transform.position));
         play("click 0 0");
-        Assert.Equal((2, 8), (manager.MovesLeft, cellAt(6, 6).estimateDistance));
+        Assert.Equal((3, at(0, 0)), (manager.MovesLeft, hole.transform.position));
     }
 
     [Fact]
@@ -106,11 +105,9 @@ public class jobs
         var only = arrange(0, 0, 6, 6);
         var person = place(4, 0);
         play("space");
-        Assert.Equal(at(0, 0), only.transform.position);
-        play("space");
         Assert.Equal((at(2, 0), at(2, 0)), (only.transform.position, only.render.positions[1]));
         play("space");
-        Assert.True(person == null);
+        Assert.Equal((true, false), (person == null, cellAt(4, 0).human));
         Assert.Contains(only.gameObject.name + " played its sound", Host.told);
         play("click -4 6");
         Assert.Equal(people.Single(), only.chasing);
@@ -121,10 +118,11 @@ public class jobs
     {
         var only = arrange(0, 0, 6, 6);
         cellAt(2, 0).IamFlowered = true;
+        // as after a step, so the placed person turns its aim to (2, 0)
+        cellAt(0, 0).estimateDistance = 8;
         place(4, 0);
         play("space");
-        play("space");
-        Assert.Equal((at(0, 0), cellAt(2, 0)), (only.transform.position, only.closest));
+        Assert.Equal((at(0, 0), cellAt(0, 0), true), (only.transform.position, only.closest, only.closest.IamFlowered));
     }
 
     [Fact]
@@ -132,7 +130,6 @@ public class jobs
     {
         var only = arrange(0, 0, 2, 0);
         place(4, 0);
-        play("space");
         play("space");
         Assert.True(only == null);
         Assert.Equal((0, 6), (manager.allFlowers.Count, manager.MovesLeft));
@@ -142,11 +139,13 @@ public class jobs
     public void levelCleared()
     {
         var score = manager.score;
+        manager.allGridInScene.ForEach(c => c.IamFlowered = true);
         manager.allFlowers.ForEach(f => Object.Destroy(f.gameObject));
         manager.allFlowers.Clear();
         play("");
         Assert.Equal(score + 1, manager.score);
         Assert.Equal(Object.FindObjectsByType<flower>(FindObjectsSortMode.None), manager.allFlowers);
+        Assert.Equal(manager.allFlowers.Count, manager.allGridInScene.Count(c => c.IamFlowered));
         Assert.Contains("maso animator trigger clap", Host.told);
         play("");
         Assert.Single(manager.allGridInScene, c => !c.spriteRenderer.gameObject.activeSelf);
@@ -155,8 +154,9 @@ public class jobs
     [Fact]
     public void gameOver()
     {
+        arrange(6, 6, 0, 0);
         manager.MovesLeft = 1;
-        play($"click {hole.transform.position.x} {hole.transform.position.y}");
+        play("click 2 0");
         play("");
         Assert.Equal("game over", Host.sceneName);
     }
