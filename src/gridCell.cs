@@ -1,6 +1,4 @@
-using System.Xml.Serialization;
 using UnityEngine;
-using UnityEngine.Windows;
 
 public class gridCell : MonoBehaviour
 {

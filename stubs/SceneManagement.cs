@@ -17,9 +17,3 @@ namespace UnityEngine.SceneManagement
         }
     }
 }
-
-namespace UnityEngine.Windows
-{
-    // gridCell.cs names this namespace and uses none of it; a namespace is only seen with a type in it
-    public static class Placeholder { }
-}
