@@ -54,7 +54,7 @@ public class gameManager : MonoBehaviour
     {
         allFlowers.Clear();
         // Random.Range with int bounds excludes the upper bound, so every cell can be chosen.
-        float holeIndex = UnityEngine.Random.Range(0, allGridInScene.Count);
+        int holeIndex = UnityEngine.Random.Range(0, allGridInScene.Count);
         foreach (var item in allGridInScene)
         {
             item.IamHole = false;
