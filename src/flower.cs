@@ -29,19 +29,19 @@ public class flower : MonoBehaviour
     public void calculateHoomans(hooman homan)
     {
 
-        float a = 0;
+        float distanceToNew = 0;
         if (chasing!=null)
         {
-            a = Vector2.Distance(transform.position, homan.transform.position);
+            distanceToNew = Vector2.Distance(transform.position, homan.transform.position);
         }
 
-        float b = 0;
+        float distanceToChased = 0;
         if (chasing != null)
         {
-            b = Vector2.Distance(transform.position, chasing.transform.position);
+            distanceToChased = Vector2.Distance(transform.position, chasing.transform.position);
         }
-        else { b = float.MaxValue; }
-        if (a<b || chasing == null)
+        else { distanceToChased = float.MaxValue; }
+        if (distanceToNew<distanceToChased || chasing == null)
         {
             chasing = homan;
         }
