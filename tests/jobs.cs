@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// the jobs of ../shared/jobs.md, played as example/ starts the game: a fresh "game" scene each, and
+// what the game does, played as example/ starts it: a fresh "game" scene for each test, and
 // typed commands
 public class jobs
 {
